@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GV : Singleton<GV>{
+	public bool restartButtonPressed;
+	public bool rateButtonPressed; // a check if facebook of share button press is pressed
+	/// <summary>
+	/// Set by a monster handler when the car hits it.
+	/// </summary>
+	public bool enableButtons; // check if buttons can be enabled
+	public bool popupInProgress;
+	public bool showads;
+}

@@ -1,0 +1,81 @@
+using System;
+using UnityEngine;
+using UnionAssets.FLE;
+
+/// <summary>
+/// Handles the interstitial ad. It preloads one ad and shows it when GV.Instance.showads is set at
+/// game over.
+/// </summary>
+public class showAds : MonoBehaviour
+{
+	
+	// -1 : Failed Loading
+	// 0 : on Load
+	// 1 : Loaded
+	
+	int loadingStatus = 0;
+	// Use this for initialization
+	void Start ()
+	{
+		// Sets up the controller and its listeners only if it has not been set up, or was set up
+		// with a different unit ID. This stops every scene load from adding duplicate listeners.
+		if(!SA_Singleton<AndroidAdMobController>.instance.IsInited)
+		{
+			SA_Singleton<AndroidAdMobController>.instance.Init("YOUR_ADMOB_AD_UNIT_ID");
+			SA_Singleton<AndroidAdMobController>.instance.TagForChildDirectedTreatment(true);
+			
+			SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
+			SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_closed", OnInterstisialsClosed);
+			SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_failed_loading", OnInterstisialsFailedLoading);
+		}else
+		{
+			if(!SA_Singleton<AndroidAdMobController>.instance.InterstisialUnitId.Equals("YOUR_ADMOB_AD_UNIT_ID"))
+			{
+				SA_Singleton<AndroidAdMobController>.instance.Init("YOUR_ADMOB_AD_UNIT_ID");
+				SA_Singleton<AndroidAdMobController>.instance.TagForChildDirectedTreatment(true);
+				
+				SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
+				SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_closed", OnInterstisialsClosed);
+				SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_failed_loading", OnInterstisialsFailedLoading);
+			}
+		}
+		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd();
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		if( GV.Instance.showads)
+		{
+			GV.Instance.showads = false;
+			// Shows the ad right away if one is loaded. Otherwise it calls StartInterstitialAd on
+			// the controller instead.
+			if( loadingStatus == 1)
+			{
+				SA_Singleton<AndroidAdMobController>.instance.ShowInterstitialAd();
+			}
+			else
+			{
+				SA_Singleton<AndroidAdMobController>.instance.StartInterstitialAd();
+			}
+		}
+	}
+	
+	void OnInterstisialsLoaded()
+	{
+		loadingStatus = 1;
+	}
+	
+	void OnInterstisialsFailedLoading()
+	{
+		loadingStatus = -1;
+	}
+	/// <summary>
+	/// Starts loading the next ad as soon as one closes, ready for the next game over.
+	/// </summary>
+	void OnInterstisialsClosed()
+	{
+		loadingStatus = 0;
+		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd();
+	}
+}
