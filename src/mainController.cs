@@ -689,10 +689,9 @@ public class mainController : MonoBehaviour
 		
 		
 		
-			// Milliseconds is only the milliseconds part of the TimeSpan, not the total.
-			if (homeSystemDifference.Days > 7 || homeSystemDifference.Milliseconds == 0 ) 
+			if (homeSystemDifference.Days > 7 || homeSystemDifference.TotalMilliseconds == 0 ) 
 			{
-				if (homeSystemDifference.Milliseconds == 0) 
+				if (homeSystemDifference.TotalMilliseconds == 0) 
 				{
 					AndroidRateUsPopUp pp =  AndroidRateUsPopUp.Create("Rate Us", rateText, rateUrl);
 					pp.addEventListener("complete", OnRatePopUpClose);
