@@ -9,7 +9,6 @@ namespace UnionAssets.FLE
 {
 	public class CEvent
 	{
-		public string name;
 		public object data;
 		public EventDispatcher dispatcher;
 	}
@@ -36,7 +35,7 @@ namespace UnionAssets.FLE
 		// A listener removed during the dispatch is not called after its removal.
 		public void dispatch(string eventName, object data = null)
 		{
-			CEvent e = new CEvent { name = eventName, data = data, dispatcher = this };
+			CEvent e = new CEvent { data = data, dispatcher = this };
 			foreach (KeyValuePair<string, Delegate> listener in listeners.ToArray())
 			{
 				if (listener.Key == eventName && listeners.Contains(listener))
