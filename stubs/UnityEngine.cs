@@ -480,16 +480,15 @@ namespace UnityEngine
 		/// </summary>
 		public static void Load(string name)
 		{
+			foreach (MonoBehaviour behaviour in Behaviours())
+			{
+				if (behaviour.Runs)
+				{
+					behaviour.Call("OnDisable", null);
+				}
+			}
 			foreach (GameObject go in objects.ToArray())
 			{
-				foreach (Component component in go.components)
-				{
-					MonoBehaviour behaviour = component as MonoBehaviour;
-					if (behaviour != null && behaviour.Runs)
-					{
-						behaviour.Call("OnDisable", null);
-					}
-				}
 				go.SendMessage("OnDestroy");
 				go.destroyed = true;
 			}
