@@ -223,11 +223,11 @@ public class mainController : MonoBehaviour
 			
 			temp = roadBlock1.transform.localPosition;
 			temp.x = temp.x - roadCurrentSpeed;
-			// Each block that passes -960 is moved to +960. This keeps the three blocks cycling as
-			// one endless road.
+			// Each block that passes -960 is moved on by 1920, to +960 less its overshoot. This
+			// keeps the three blocks cycling as one endless road.
 			if ( temp.x <= -960f )
 			{
-				temp.x = 960f;
+				temp.x = temp.x + 1920f;
 			}
 			roadBlock1.transform.localPosition = temp;
 			
@@ -235,7 +235,7 @@ public class mainController : MonoBehaviour
 			temp.x = temp.x - roadCurrentSpeed;
 			if ( temp.x <= -960f )
 			{
-				temp.x = 960f;
+				temp.x = temp.x + 1920f;
 			}
 			roadBlock2.transform.localPosition = temp;
 			
@@ -243,7 +243,7 @@ public class mainController : MonoBehaviour
 			temp.x = temp.x - roadCurrentSpeed;
 			if ( temp.x <= -960f )
 			{
-				temp.x = 960f;
+				temp.x = temp.x + 1920f;
 			}
 			roadBlock3.transform.localPosition = temp;
 
@@ -460,13 +460,15 @@ public class mainController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs when the tween ends. The monster counts as passed, so it scores one point and goes back
-	/// to the pool.
+	/// Runs when the tween ends. The monster counts as passed, so during play it scores one point,
+	/// and it goes back to the pool.
 	/// </summary>
 	void ResetMonsterStartingPosG()
 	{
-		totalScore = totalScore + 1;
-		tScore.text = string.Empty + totalScore;
+		if (gamePlayIsOn) {
+			totalScore = totalScore + 1;
+			tScore.text = string.Empty + totalScore;
+		}
 		availableMonsterCountG = availableMonsterCountG + 1;
 	}
 
@@ -562,8 +564,10 @@ public class mainController : MonoBehaviour
 	
 	void ResetMonsterStartingPosR()
 	{
-		totalScore = totalScore + 1;
-		tScore.text = string.Empty + totalScore;
+		if (gamePlayIsOn) {
+			totalScore = totalScore + 1;
+			tScore.text = string.Empty + totalScore;
+		}
 		availableMonsterCountR = availableMonsterCountR + 1;
 	}
 
@@ -586,8 +590,10 @@ public class mainController : MonoBehaviour
 	
 	void ResetMonsterStartingPosB()
 	{
-		totalScore = totalScore + 1;
-		tScore.text = string.Empty + totalScore;
+		if (gamePlayIsOn) {
+			totalScore = totalScore + 1;
+			tScore.text = string.Empty + totalScore;
+		}
 	}
 
 	void ExeccuteBProceedings()
@@ -698,6 +704,7 @@ public class mainController : MonoBehaviour
 					// Pauses the game while the popup is open. OnRatePopUpClose sets the time
 					// scale back to 1.
 					Time.timeScale = 0;
+					PlayerPrefs.SetString("sysString", System.DateTime.Now.ToBinary().ToString());
 				} 
 				else 
 				{

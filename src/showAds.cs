@@ -17,29 +17,33 @@ public class showAds : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// Sets up the controller and its listeners only if it has not been set up, or was set up
-		// with a different unit ID. This stops every scene load from adding duplicate listeners.
+		// Sets up the controller only if it has not been set up, or was set up with a different
+		// unit ID.
 		if(!SA_Singleton<AndroidAdMobController>.instance.IsInited)
 		{
 			SA_Singleton<AndroidAdMobController>.instance.Init("YOUR_ADMOB_AD_UNIT_ID");
 			SA_Singleton<AndroidAdMobController>.instance.TagForChildDirectedTreatment(true);
-			
-			SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
-			SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_closed", OnInterstisialsClosed);
-			SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_failed_loading", OnInterstisialsFailedLoading);
 		}else
 		{
 			if(!SA_Singleton<AndroidAdMobController>.instance.InterstisialUnitId.Equals("YOUR_ADMOB_AD_UNIT_ID"))
 			{
 				SA_Singleton<AndroidAdMobController>.instance.Init("YOUR_ADMOB_AD_UNIT_ID");
 				SA_Singleton<AndroidAdMobController>.instance.TagForChildDirectedTreatment(true);
-				
-				SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
-				SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_closed", OnInterstisialsClosed);
-				SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_failed_loading", OnInterstisialsFailedLoading);
 			}
 		}
+		// Each instance listens for itself, and stops at OnDestroy, so a reloaded scene's instance
+		// gets the ad events.
+		SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
+		SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_closed", OnInterstisialsClosed);
+		SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_failed_loading", OnInterstisialsFailedLoading);
 		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd();
+	}
+	
+	void OnDestroy ()
+	{
+		SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
+		SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_closed", OnInterstisialsClosed);
+		SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_failed_loading", OnInterstisialsFailedLoading);
 	}
 	
 	// Update is called once per frame

@@ -27,6 +27,11 @@ namespace UnionAssets.FLE
 			listeners.Add(new KeyValuePair<string, Delegate>(eventName, handler));
 		}
 
+		public void removeEventListener(string eventName, Action handler)
+		{
+			listeners.Remove(new KeyValuePair<string, Delegate>(eventName, handler));
+		}
+
 		public void removeEventListener(string eventName, Action<CEvent> handler)
 		{
 			listeners.Remove(new KeyValuePair<string, Delegate>(eventName, handler));

@@ -43,10 +43,11 @@ public class JobTests : GameTest
 		Play();
 		mainController main = Main;
 		Assert.InRange(RoadStep(main), 0.2f, 0.6f);
-		Run("frames 300");
+		Run("frames 2000");
 		Assert.InRange(RoadStep(main), 4f, 4.03f);
+		Assert.Equal(640f, (main.roadBlock2.transform.localPosition.x - main.roadBlock1.transform.localPosition.x + 1920f) % 1920f, 1);
 		Run("place roadBlock3 -957 0", "frames 1");
-		Assert.Equal(960f, main.roadBlock3.transform.localPosition.x);
+		Assert.InRange(main.roadBlock3.transform.localPosition.x, 958.9f, 959f);
 		Assert.True(main.tyre1.transform.eulerAngles.z < 0f);
 		Run("place Car -250 50", "frames 1");
 		Assert.Equal(-252f, main.MyCar.transform.localPosition.x);
@@ -112,19 +113,19 @@ public class JobTests : GameTest
 	{
 		Play();
 		mainController main = Main;
-		Run("frames 300", "hit MG1", "frames 120");
+		Run("frames 300");
+		string score = Score;
+		Run("hit MG1", "frames 120");
 		Assert.Equal(0f, main.playButton.transform.position.x, 3);
 		Assert.Equal(0f, main.rateButton.transform.position.x, 3);
 		Assert.Equal("menuSound", main.bgMusicPlayer.clip.name);
 		Assert.Equal(1, Count("plays gameOverSound"));
 		Assert.Equal(1, Count("Handheld.Vibrate"));
-		string score = Score;
-		Run("frames 300");
 		Assert.Equal(score, Score);
 	}
 
 	[Fact]
-	public void GameOverShowsTheLoadedAdThenStartsOneAfterRestart()
+	public void GameOverShowsTheLoadedAdAlsoAfterRestart()
 	{
 		Play();
 		Run("hit MG1", "frames 2");
@@ -132,7 +133,9 @@ public class JobTests : GameTest
 		Assert.Equal(2, Count("interstitial loaded"));
 		Assert.Equal(0, Count("interstitial started"));
 		Run("click playButton", "frames 20", "frames 200", "hit MG1", "frames 2");
-		Assert.Equal(1, Count("interstitial started"));
+		Assert.Equal(2, Count("interstitial shown"));
+		Assert.Equal(4, Count("interstitial loaded"));
+		Assert.Equal(0, Count("interstitial started"));
 	}
 
 	[Fact]
@@ -165,12 +168,11 @@ public class JobTests : GameTest
 		Run("back", "frames 1");
 		Assert.Equal(1, Count("Dialog: Rate Us"));
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Null(PlayerPrefs.GetString("sysString", null));
+		Assert.NotNull(PlayerPrefs.GetString("sysString", null));
 		Run("back", "frames 1");
 		Assert.Equal(1, Count("Dialog: Rate Us"));
-		Run("answer RATED");
+		Run("answer DECLINED");
 		Assert.Equal(1f, Time.timeScale);
-		Assert.NotNull(PlayerPrefs.GetString("sysString", null));
 		Run("back", "frames 1");
 		Assert.Equal(1, Count("Dialog: Rate Us"));
 		Assert.True(Engine.quit);
