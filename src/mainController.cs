@@ -198,11 +198,11 @@ public class mainController : MonoBehaviour
 		{
 			if (gesture.swipe.ToString () == "Left") {
 				rightActive = false;
-				LeanTween.moveX(MyCar, MyCar.transform.position.x - 0.24f, 0.1f).setEase (LeanTweenType.easeSpring).setOnComplete(proceedAfterTut);;
+				LeanTween.moveX(MyCar, MyCar.transform.position.x - 0.24f, 0.1f).setEase (LeanTweenType.easeSpring).setOnComplete(proceedAfterTut);
 			}
 			else if (gesture.swipe.ToString () == "Right") {
 				rightActive = false;
-				LeanTween.moveX(MyCar, MyCar.transform.position.x + 0.24f, 0.1f).setEase (LeanTweenType.easeSpring).setOnComplete(proceedAfterTut);;
+				LeanTween.moveX(MyCar, MyCar.transform.position.x + 0.24f, 0.1f).setEase (LeanTweenType.easeSpring).setOnComplete(proceedAfterTut);
 			}
 		}
 	}
@@ -659,7 +659,7 @@ public class mainController : MonoBehaviour
 		{
 			return 1f;
 		}
-		return ((float)TMC * 1f / 300f);
+		return TMC / 300f;
 	}
 
 	void AnimateButtons()
@@ -725,7 +725,7 @@ public class mainController : MonoBehaviour
 	}
 	void OnRatePopUpClose(CEvent e)  {
 		
-		(e.dispatcher as AndroidRateUsPopUp).removeEventListener("complete", OnRatePopUpClose);
+		e.dispatcher.removeEventListener("complete", OnRatePopUpClose);
 		
 		string buttonClicked = e.data.ToString();
 		Time.timeScale = 1f;
