@@ -109,9 +109,10 @@ public class mainController : MonoBehaviour
 	private int BlueProductionrate = 12;
 
 	/// <summary>
-	/// Counts spawn rolls and feeds TMCF, which shortens monster travel times as the run goes on.
+	/// Counts spawn rolls and feeds DifficultyFactor, which shortens monster travel times as the
+	/// run goes on.
 	/// </summary>
-	private int TMC = 0;
+	private int spawnRollCount = 0;
 
 	private string rateText = "If you enjoy playing Doodle Rescue, please take a moment to rate it. Thank you for your support!";
     private string rateUrl = "market://details?id=com.weldavex.doodlerescue";	
@@ -354,9 +355,9 @@ public class mainController : MonoBehaviour
 				}
 				MG1.transform.localPosition = temp;
 
-				// Travel time falls from 1.4 s to 0.9 s as TMCF goes from 0 to 1. At TMC 150 it is
-				// 1.4 - 0.5*0.5 = 1.15 s.
-				LeanTween.moveLocalX(MG1, -700f, (1.4f - 0.5f * TMCF())).setOnComplete(ResetMonsterStartingPosG);
+				// Travel time falls from 1.4 s to 0.9 s as DifficultyFactor goes from 0 to 1. At
+				// spawnRollCount 150 it is 1.4 - 0.5*0.5 = 1.15 s.
+				LeanTween.moveLocalX(MG1, -700f, (1.4f - 0.5f * DifficultyFactor())).setOnComplete(ResetMonsterStartingPosG);
 
 				nextMonsterCountG = nextMonsterCountG + 1;
 
@@ -378,7 +379,7 @@ public class mainController : MonoBehaviour
 				}
 				MG2.transform.localPosition = temp;
 				
-				LeanTween.moveLocalX(MG2, -700f, (1.4f - 0.5f * TMCF())).setOnComplete(ResetMonsterStartingPosG);
+				LeanTween.moveLocalX(MG2, -700f, (1.4f - 0.5f * DifficultyFactor())).setOnComplete(ResetMonsterStartingPosG);
 
 				nextMonsterCountG = nextMonsterCountG + 1;
 				
@@ -400,7 +401,7 @@ public class mainController : MonoBehaviour
 				}
 				MG3.transform.localPosition = temp;
 				
-				LeanTween.moveLocalX(MG3, -700f, (1.4f - 0.5f * TMCF())).setOnComplete(ResetMonsterStartingPosG);
+				LeanTween.moveLocalX(MG3, -700f, (1.4f - 0.5f * DifficultyFactor())).setOnComplete(ResetMonsterStartingPosG);
 
 				nextMonsterCountG = nextMonsterCountG + 1;
 				
@@ -422,7 +423,7 @@ public class mainController : MonoBehaviour
 				}
 				MG4.transform.localPosition = temp;
 				
-				LeanTween.moveLocalX(MG4, -700f, (1.4f - 0.5f * TMCF())).setOnComplete(ResetMonsterStartingPosG);
+				LeanTween.moveLocalX(MG4, -700f, (1.4f - 0.5f * DifficultyFactor())).setOnComplete(ResetMonsterStartingPosG);
 
 				nextMonsterCountG = nextMonsterCountG + 1;
 				
@@ -444,7 +445,7 @@ public class mainController : MonoBehaviour
 				}
 				MG5.transform.localPosition = temp;
 				
-				LeanTween.moveLocalX(MG5, -700f, (1.4f - 0.5f * TMCF())).setOnComplete(ResetMonsterStartingPosG);
+				LeanTween.moveLocalX(MG5, -700f, (1.4f - 0.5f * DifficultyFactor())).setOnComplete(ResetMonsterStartingPosG);
 
 				nextMonsterCountG = nextMonsterCountG + 1;
 				
@@ -488,7 +489,7 @@ public class mainController : MonoBehaviour
 				temp.y = 46f;
 				MR1.transform.localPosition = temp;
 				
-				LeanTween.moveLocalX(MR1, -700f, (1.5f - 0.5f * TMCF())).setOnComplete(ResetMonsterStartingPosR);
+				LeanTween.moveLocalX(MR1, -700f, (1.5f - 0.5f * DifficultyFactor())).setOnComplete(ResetMonsterStartingPosR);
 				
 				nextMonsterCountR = nextMonsterCountR + 1;
 				
@@ -503,7 +504,7 @@ public class mainController : MonoBehaviour
 				temp.y = 46f;
 				MR2.transform.localPosition = temp;
 				
-				LeanTween.moveLocalX(MR2, -700f, (1.5f - 0.5f * TMCF())).setOnComplete(ResetMonsterStartingPosR);
+				LeanTween.moveLocalX(MR2, -700f, (1.5f - 0.5f * DifficultyFactor())).setOnComplete(ResetMonsterStartingPosR);
 
 				nextMonsterCountR = nextMonsterCountR + 1;
 				
@@ -518,7 +519,7 @@ public class mainController : MonoBehaviour
 				temp.y = 46f;
 				MR3.transform.localPosition = temp;
 				
-				LeanTween.moveLocalX(MR3, -700f, (1.5f - 0.5f * TMCF())).setOnComplete(ResetMonsterStartingPosR);
+				LeanTween.moveLocalX(MR3, -700f, (1.5f - 0.5f * DifficultyFactor())).setOnComplete(ResetMonsterStartingPosR);
 				
 				nextMonsterCountR = nextMonsterCountR + 1;
 				
@@ -533,7 +534,7 @@ public class mainController : MonoBehaviour
 				temp.y = 46f;
 				MR4.transform.localPosition = temp;
 				
-				LeanTween.moveLocalX(MR4, -700f, (1.5f - 0.5f * TMCF())).setOnComplete(ResetMonsterStartingPosR);
+				LeanTween.moveLocalX(MR4, -700f, (1.5f - 0.5f * DifficultyFactor())).setOnComplete(ResetMonsterStartingPosR);
 				
 				nextMonsterCountR = nextMonsterCountR + 1;
 				
@@ -548,7 +549,7 @@ public class mainController : MonoBehaviour
 				temp.y = 46f;
 				MR5.transform.localPosition = temp;
 				
-				LeanTween.moveLocalX(MR5, -700f, (1.5f - 0.5f * TMCF())).setOnComplete(ResetMonsterStartingPosR);
+				LeanTween.moveLocalX(MR5, -700f, (1.5f - 0.5f * DifficultyFactor())).setOnComplete(ResetMonsterStartingPosR);
 				
 				nextMonsterCountR = nextMonsterCountR + 1;
 				
@@ -585,7 +586,7 @@ public class mainController : MonoBehaviour
 		temp.y = 48f;
 		MB1.transform.localPosition = temp;
 				
-		LeanTween.moveLocalX(MB1, -700f, (0.9f - 0.2f * TMCF())).setOnComplete(ResetMonsterStartingPosB);
+		LeanTween.moveLocalX(MB1, -700f, (0.9f - 0.2f * DifficultyFactor())).setOnComplete(ResetMonsterStartingPosB);
 	}
 	
 	void ResetMonsterStartingPosB()
@@ -619,14 +620,14 @@ public class mainController : MonoBehaviour
 	{
 		if (gamePlayIsOn) 
 		{
-			int bub = UnityEngine.Random.Range (1, 101);
-			if (bub < BlueProductionrate) {
+			int roll = UnityEngine.Random.Range (1, 101);
+			if (roll < BlueProductionrate) {
 				// A blue roll delays the blue monster by 1 s and the next roll by 2 s.
 				LeanTween.value (roadBlock1, DummyCallback, 1f, 1f, 1f).setOnComplete (ExeccuteBProceedings);
 				
 				LeanTween.value (roadBlock1, DummyCallback, 1f, 1f, 2f).setOnComplete (ProduceSomeMonsters);
 				
-			} else if (bub < (BlueProductionrate + RedProductionrate)) {
+			} else if (roll < (BlueProductionrate + RedProductionrate)) {
 				roadBlock1.collider.material.bounciness = 0f;
 				roadBlock2.collider.material.bounciness = 0f;
 				roadBlock3.collider.material.bounciness = 0f;
@@ -645,21 +646,21 @@ public class mainController : MonoBehaviour
 				
 				LeanTween.value (roadBlock1, DummyCallback, 1f, 1f, 1f).setOnComplete (ProduceSomeMonsters);
 			}
-			TMC = TMC + 1;
+			spawnRollCount = spawnRollCount + 1;
 		}
 	}
 
 	/// <summary>
-	/// Difficulty from 0 to 1, going up linearly over the first 300 spawn rolls. For example TMC 60
-	/// gives 0.2.
+	/// Difficulty from 0 to 1, going up linearly over the first 300 spawn rolls. For example
+	/// spawnRollCount 60 gives 0.2.
 	/// </summary>
-	float TMCF()
+	float DifficultyFactor()
 	{
-		if (TMC > 300) 
+		if (spawnRollCount > 300) 
 		{
 			return 1f;
 		}
-		return TMC / 300f;
+		return spawnRollCount / 300f;
 	}
 
 	void AnimateButtons()
@@ -699,8 +700,8 @@ public class mainController : MonoBehaviour
 			{
 				if (homeSystemDifference.TotalMilliseconds == 0) 
 				{
-					AndroidRateUsPopUp pp =  AndroidRateUsPopUp.Create("Rate Us", rateText, rateUrl);
-					pp.addEventListener("complete", OnRatePopUpClose);
+					AndroidRateUsPopUp popUp =  AndroidRateUsPopUp.Create("Rate Us", rateText, rateUrl);
+					popUp.addEventListener("complete", OnRatePopUpClose);
 					// Pauses the game while the popup is open. OnRatePopUpClose sets the time
 					// scale back to 1.
 					Time.timeScale = 0;
@@ -708,8 +709,8 @@ public class mainController : MonoBehaviour
 				} 
 				else 
 				{
-					AndroidRateUsPopUp pp =  AndroidRateUsPopUp.Create("Rate Us", rateText, rateUrl);
-					pp.addEventListener("complete", OnRatePopUpClose);
+					AndroidRateUsPopUp popUp =  AndroidRateUsPopUp.Create("Rate Us", rateText, rateUrl);
+					popUp.addEventListener("complete", OnRatePopUpClose);
 					Time.timeScale = 0;
 				
 					// Records when the prompt was shown, so the next one waits another 7 days.

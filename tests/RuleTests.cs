@@ -41,7 +41,7 @@ public class RuleTests : GameTest
 
 	float TravelTime(mainController main, int rolls, GameObject monster)
 	{
-		typeof(mainController).GetField("TMC", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(main, rolls);
+		typeof(mainController).GetField("spawnRollCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(main, rolls);
 		main.gameObject.SendMessage("InitiateMonsterIfRequiredG");
 		float start = monster.transform.localPosition.x;
 		Run("frames 30");
