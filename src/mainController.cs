@@ -62,8 +62,8 @@ public class mainController : MonoBehaviour
 	bool jumpInProgress = false;
 	bool jumpToReached = false;
 
-	private int jumpLowerPossition = 58;
-	private int jumpUpperPossition = 178;
+	private int jumpLowerPosition = 58;
+	private int jumpUpperPosition = 178;
 
 	private float roadCurrentSpeed = 0f;
 	private float roadMaxSpeed = 4f;
@@ -105,8 +105,8 @@ public class mainController : MonoBehaviour
 	/// next 30, and green gets the rest.
 	/// </summary>
 	private int GreenProductionRate = 58;
-	private int RedProductionrate = 30;
-	private int BlueProductionrate = 12;
+	private int RedProductionRate = 30;
+	private int BlueProductionRate = 12;
 
 	/// <summary>
 	/// Counts spawn rolls and feeds DifficultyFactor, which shortens monster travel times as the
@@ -597,12 +597,12 @@ public class mainController : MonoBehaviour
 		}
 	}
 
-	void ExeccuteBProceedings()
+	void ExecuteBProceedings()
 	{
 		// Every blue spawn raises the red share by 2, up to 60 or a little past it.
-		if (RedProductionrate < 60)
+		if (RedProductionRate < 60)
 		{
-			RedProductionrate = RedProductionrate + 2;
+			RedProductionRate = RedProductionRate + 2;
 		}
 		roadBlock1.collider.material.bounciness = 0f;
 		roadBlock2.collider.material.bounciness = 0f;
@@ -621,13 +621,13 @@ public class mainController : MonoBehaviour
 		if (gamePlayIsOn) 
 		{
 			int roll = UnityEngine.Random.Range (1, 101);
-			if (roll < BlueProductionrate) {
+			if (roll < BlueProductionRate) {
 				// A blue roll delays the blue monster by 1 s and the next roll by 2 s.
-				LeanTween.value (roadBlock1, DummyCallback, 1f, 1f, 1f).setOnComplete (ExeccuteBProceedings);
+				LeanTween.value (roadBlock1, DummyCallback, 1f, 1f, 1f).setOnComplete (ExecuteBProceedings);
 				
 				LeanTween.value (roadBlock1, DummyCallback, 1f, 1f, 2f).setOnComplete (ProduceSomeMonsters);
 				
-			} else if (roll < (BlueProductionrate + RedProductionrate)) {
+			} else if (roll < (BlueProductionRate + RedProductionRate)) {
 				roadBlock1.collider.material.bounciness = 0f;
 				roadBlock2.collider.material.bounciness = 0f;
 				roadBlock3.collider.material.bounciness = 0f;
@@ -890,7 +890,7 @@ public class mainController : MonoBehaviour
 		// The value 10 means the tutorial was finished.
 		if (PlayerPrefs.GetInt ("TutsDone") != 10) 
 		{
-			// Tut requied
+			// Tutorial required
 			tutorialInProgress = true;
 			tranSheet.SetActive(true);
 			leftText.SetActive(true);

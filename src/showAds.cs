@@ -33,17 +33,17 @@ public class showAds : MonoBehaviour
 		}
 		// Each instance listens for itself, and stops at OnDestroy, so a reloaded scene's instance
 		// gets the ad events.
-		SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
-		SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_closed", OnInterstisialsClosed);
-		SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_failed_loading", OnInterstisialsFailedLoading);
+		SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_loaded", OnInterstitialsLoaded);
+		SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_closed", OnInterstitialsClosed);
+		SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_failed_loading", OnInterstitialsFailedLoading);
 		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd();
 	}
 	
 	void OnDestroy ()
 	{
-		SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
-		SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_closed", OnInterstisialsClosed);
-		SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_failed_loading", OnInterstisialsFailedLoading);
+		SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_loaded", OnInterstitialsLoaded);
+		SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_closed", OnInterstitialsClosed);
+		SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_failed_loading", OnInterstitialsFailedLoading);
 	}
 	
 	// Update is called once per frame
@@ -65,19 +65,19 @@ public class showAds : MonoBehaviour
 		}
 	}
 	
-	void OnInterstisialsLoaded()
+	void OnInterstitialsLoaded()
 	{
 		loadingStatus = 1;
 	}
 	
-	void OnInterstisialsFailedLoading()
+	void OnInterstitialsFailedLoading()
 	{
 		loadingStatus = -1;
 	}
 	/// <summary>
 	/// Starts loading the next ad as soon as one closes, ready for the next game over.
 	/// </summary>
-	void OnInterstisialsClosed()
+	void OnInterstitialsClosed()
 	{
 		loadingStatus = 0;
 		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd();
