@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GV : Singleton<GV>{
 	public bool restartButtonPressed;
-	public bool rateButtonPressed; // a check if facebook of share button press is pressed
+	public bool rateButtonPressed; // a check if the rate button is pressed
 	/// <summary>
 	/// Set by a monster handler when the car hits it.
 	/// </summary>
