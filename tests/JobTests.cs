@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of the game, J1 to J13.
+/// One test a job of the game.
 /// </summary>
 public class JobTests : GameTest
 {
